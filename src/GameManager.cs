@@ -294,7 +294,7 @@ public class GameManager : MonoBehaviour
         if (active)
         {
             gameState = GameState.OnShop;
-
+            musicManager.SetMusic(MusicState.Shop);
         }
 
         shopUI.SetActive(active);

@@ -1,0 +1,8 @@
+public enum EncounterType
+{
+    Enemy,
+    Shop,
+    Chest,
+    Boss,
+    Other
+}

@@ -1,0 +1,4 @@
+public interface IPooledSpell
+{
+    void OnObjectSpawn(Spell spell);
+}

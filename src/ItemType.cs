@@ -1,0 +1,7 @@
+public enum ItemType
+{
+    MaxHealth,
+    Arcano,
+    Equipment,
+    Card
+}

@@ -1,0 +1,8 @@
+public enum MusicState
+{
+    Map,
+    Encounter,
+    Shop,
+    Chest,
+    FinalBoss
+}

@@ -1,0 +1,5 @@
+public enum PlayerPosition
+{
+    Left,
+    Right
+}

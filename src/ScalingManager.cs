@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ScalingManager : MonoBehaviour
+{
+    public float playerSpawnX;
+}
