@@ -202,7 +202,7 @@ namespace UnityEngine
         public static int Range(int minInclusive, int maxExclusive) => random.Next(minInclusive, maxExclusive);
     }
 
-    public enum KeyCode { None, Space, Escape, E }
+    public enum KeyCode { None, E }
 
     public static class Input
     {
