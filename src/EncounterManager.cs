@@ -128,7 +128,7 @@ public class EncounterManager : MonoBehaviour
         switch (encounter.encounterType)
         {
             case EncounterType.Shop:
-                if (maxShops > 0)
+                if (maxShops > 0 && encounter.stageX != 0 && encounter.stageX != 5)
                 {
                     buttonImage.sprite = encounterSprites[1];
                     maxShops--;
@@ -138,7 +138,7 @@ public class EncounterManager : MonoBehaviour
                 break;
 
             case EncounterType.Chest:
-                if (maxChests > 0)
+                if (maxChests > 0 && encounter.stageX != 0 && encounter.stageX != 5)
                 {
                     maxChests--;
                     buttonImage.sprite = encounterSprites[2];
@@ -149,8 +149,8 @@ public class EncounterManager : MonoBehaviour
             default:
                 break;
         }
-        // Column 0 is always a fight and column 5 is always the boss, overriding the random draw
-        // and any quota already spent in the first switch.
+        // Column 0 is always a fight and column 5 is always the boss, overriding the random draw;
+        // the first switch spends no quota on these columns.
         switch (encounter.stageX)
         {
             case 0:
@@ -175,22 +175,21 @@ public class EncounterManager : MonoBehaviour
             buttonImage.sprite = encounterSprites[0];
         }
         encounter.buttonTransform.TryGetComponent<Button>(out but);
-        // Listeners run in order: the button is dimmed and disabled first, then GameManager
-        // decides whether the move is allowed, then the sound plays.
-        but.onClick.AddListener(() => ObscureButton(but));
+        // Listeners run in order: the button is dimmed and disabled first if GameManager will
+        // allow the move, then GameManager moves, then the sound plays.
+        but.onClick.AddListener(() => { if (CheckConnections(gameManager.ActualEncounter, encounter)) ObscureButton(but); });
         but.onClick.AddListener(() => gameManager.TryShowStage(encounter));
         but.onClick.AddListener(_selectStageSound.Play);//que reproduzca un sonido al elegir stage
     }
 
     /// <summary>
-    /// Disabling the Button component stops further clicks on this stage even if TryShowStage
-    /// rejected the move.
+    /// Disabling the Button component stops further clicks on this stage once it is entered.
     /// </summary>
     void ObscureButton(Button button)
     {
         Image image = button.gameObject.GetComponent<Image>();
         button.enabled = false;
-        image.color = new Color(10f, 10f, 10f);
+        image.color = new Color(10f / 255f, 10f / 255f, 10f / 255f);
     }
 
     /// <summary>

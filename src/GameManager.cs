@@ -80,6 +80,7 @@ public class GameManager : MonoBehaviour
     bool tutorialOn = false;
 
     public bool IsTutorial { get => isTutorial; }
+    public Encounter ActualEncounter { get => actualEncounter; }
 
     public event Action<bool> OnEncounterSet;
     public event Action OnEncounterBegin;
@@ -191,6 +192,7 @@ public class GameManager : MonoBehaviour
 
     public void ReturnToMain()//buttons to scenes
     {
+        Time.timeScale = 1;
         SceneManager.LoadScene(0);
     }
 

@@ -48,8 +48,8 @@ public class ShopItem : MonoBehaviour
 
     void ShowInfo()
     {
-        // Adds the listener on each open; ClosePanel removes all of them, so one Buy stays wired
-        // as long as every open is followed by a close.
+        // The panel is shared, so only the item opened last stays wired to Buy.
+        buyButton.onClick.RemoveAllListeners();
         buyButton.onClick.AddListener(Buy);
         nameText.text = gameObject.name;
         infoText.text = text;

@@ -57,7 +57,7 @@ public class MapTests
         GameManager game = GameManager.Instance;
         AudioSource selectSound = EncounterManager.Instance.GetComponent<AudioSource>();
         Host.Run("click Stage 1-0");
-        Assert.False(EncounterManager.Instance.encounters[1, 0].buttonTransform.GetComponent<Button>().enabled);
+        Assert.True(EncounterManager.Instance.encounters[1, 0].buttonTransform.GetComponent<Button>().enabled);
         Assert.True(game.mapUI.gameObject.activeSelf);
         Assert.False(game.GetPlayer().activeSelf);
         Assert.Equal(new Vector3(-2, 0), game.playerImageInMap.transform.position);
@@ -67,6 +67,7 @@ public class MapTests
         PlayerMovement.Instance.PlayerPosition = PlayerPosition.Right;
         MagicManager.Instance.ClearHand();
         Host.Run("click Stage 0-0");
+        Assert.False(EncounterManager.Instance.encounters[0, 0].buttonTransform.GetComponent<Button>().enabled);
         Assert.True(selectSound.isPlaying);
         Assert.Equal(EncounterManager.Instance.encounters[0, 0].buttonTransform.position, game.playerImageInMap.transform.position);
         Assert.False(game.mapUI.gameObject.activeSelf);

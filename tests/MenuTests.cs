@@ -13,6 +13,7 @@ public class MenuTests
         Host.Run("click Pause");
         Host.Run("click Main Menu");
         Assert.Equal("MainMenu", Host.Scene);
+        Assert.Equal(1, Time.timeScale);
         Host.Run("click Exit");
         Assert.True(Engine.QuitCalled);
     }
