@@ -109,7 +109,6 @@ public class EncounterManager : MonoBehaviour
     void StartEncounter()
     {
         actualStage = new Encounter(EncounterType.Other, -1, -1, firstEncounterButton.transform);
-        actualStage.buttonTransform = firstEncounterButton.transform;
         actualStage.connectedEncounters = new Encounter[1];
         actualStage.connectedEncounters[0] = encounters[0, 0];
         DrawConnectionLines(actualStage);
@@ -121,10 +120,8 @@ public class EncounterManager : MonoBehaviour
     /// </summary>
     private void InitializeEncounter(Encounter encounter)
     {
-        Button but;
-        Image buttonImage;
-        encounter.buttonTransform.TryGetComponent<Image>(out buttonImage);
-        buttonImage = encounter.buttonTransform.GetComponent<Image>();
+        Button button;
+        Image buttonImage = encounter.buttonTransform.GetComponent<Image>();
         switch (encounter.encounterType)
         {
             case EncounterType.Shop:
@@ -171,15 +168,14 @@ public class EncounterManager : MonoBehaviour
         // Any encounter left as Enemy, whether drawn or demoted, gets the enemy sprite here.
         if (encounter.encounterType == EncounterType.Enemy)
         {
-            encounter.encounterType = EncounterType.Enemy;
             buttonImage.sprite = encounterSprites[0];
         }
-        encounter.buttonTransform.TryGetComponent<Button>(out but);
+        encounter.buttonTransform.TryGetComponent<Button>(out button);
         // Listeners run in order: the button is dimmed and disabled first if GameManager will
         // allow the move, then GameManager moves, then the sound plays.
-        but.onClick.AddListener(() => { if (CheckConnections(gameManager.ActualEncounter, encounter)) ObscureButton(but); });
-        but.onClick.AddListener(() => gameManager.TryShowStage(encounter));
-        but.onClick.AddListener(_selectStageSound.Play);//que reproduzca un sonido al elegir stage
+        button.onClick.AddListener(() => { if (CheckConnections(gameManager.ActualEncounter, encounter)) ObscureButton(button); });
+        button.onClick.AddListener(() => gameManager.TryShowStage(encounter));
+        button.onClick.AddListener(_selectStageSound.Play);//que reproduzca un sonido al elegir stage
     }
 
     /// <summary>
